@@ -8,6 +8,18 @@ using System.Text;
 
 namespace Ortak
 {
+    /// <summary>Rezultat provere ažuriranja (ortak-pack.php).</summary>
+    internal class UpdateInfo
+    {
+        public string Latest = "";
+        public string Url = "";
+        public string Sha256 = "";
+        public string Notes = "";
+        public string MinApp = "";
+        public string Error = "";
+        public bool Available;
+    }
+
     /// <summary>
     /// Sloj 1 - jezgro agenta: "pack" (skup skills + MCP + CLAUDE.md template +
     /// memorija šeme) koji se preuzima sa servera i OVERLAY-uje se u pack/.
@@ -24,7 +36,8 @@ namespace Ortak
         public static readonly string PackRoot = Path.Combine(Root, "pack");
         public static readonly string PackJson = Path.Combine(PackRoot, "pack.json");
 
-        public const string ApiBase = "https://pack-server.example/api";
+        /// <summary>The pack server; the ORTAK_API environment variable, when set, replaces it.</summary>
+        public static string ApiBase { get { return Environment.GetEnvironmentVariable("ORTAK_API") ?? "https://pack-server.example/api"; } }
 
         /// <summary>Verzija samog instalera (za pack lineage ?app= parametar).</summary>
         public static string AppVersion()
