@@ -14,7 +14,7 @@ namespace Ortak
         public string Short()
         {
             if (!Installed) return "Claude Code nije instaliran";
-            if (!LoggedIn) return Version + " — niko nije prijavljen";
+            if (!LoggedIn) return "Claude Code " + Version + " — niko nije prijavljen";
             return "Claude Code " + Version;
         }
     }
@@ -51,7 +51,7 @@ namespace Ortak
                         return st;
                     }
                     st.Installed = p.ExitCode == 0;
-                    if (output.Wait(15000)) st.Version = output.Result.Split('\n')[0].Trim();
+                    if (output.Wait(15000)) st.Version = output.Result.Trim().Split(' ', '\r', '\n')[0];
                 }
                 string credentials = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".claude", ".credentials.json");
                 st.LoggedIn = st.Installed && File.Exists(credentials);

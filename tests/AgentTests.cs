@@ -48,9 +48,10 @@ namespace Ortak.Tests
         {
             BrainStatus st = ClaudeSetup.Check("");
             Assert.True(st.Installed);
-            Assert.Contains("Claude Code", st.Version);
+            Assert.Equal("2.0.76", st.Version);
             string credentials = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".claude", ".credentials.json");
             Assert.Equal(File.Exists(credentials), st.LoggedIn);
+            Assert.Equal(st.LoggedIn ? "Claude Code 2.0.76" : "Claude Code 2.0.76 — niko nije prijavljen", st.Short());
 
             st = ClaudeSetup.Check("ortak-nema-ove-komande");
             Assert.False(st.Installed);
@@ -79,10 +80,31 @@ namespace Ortak.Tests
         }
 
         [Fact]
-        public void BrowserPagesNeverThrow()
+        public void BrowserPagesOpenTheirAddresses()
         {
-            ClaudeSetup.OpenSubscriptionPage();
-            Launcher.StartCowork();
+            // Mono's shell execute starts an executable named like the URL, relative to the current directory.
+            string log = Path.Combine(WorkDir, "pages.log");
+            Directory.CreateDirectory(Path.Combine(WorkDir, "https:", "claude.ai"));
+            foreach (string page in new[] { "upgrade", "download" })
+            {
+                string script = Path.Combine(WorkDir, "https:", "claude.ai", page);
+                File.WriteAllText(script, "#!/bin/sh\necho \"$0\" >> \"" + log + "\"\n");
+                System.Diagnostics.Process.Start("chmod", "+x \"" + script + "\"").WaitForExit();
+            }
+            string cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = WorkDir;
+            try
+            {
+                ClaudeSetup.OpenSubscriptionPage();
+                Launcher.StartCowork();
+                for (int i = 0; i < 100 && (!File.Exists(log) || File.ReadAllLines(log).Length < 2); i++) System.Threading.Thread.Sleep(100);
+                System.Threading.Thread.Sleep(200);
+            }
+            finally { Environment.CurrentDirectory = cwd; }
+            string[] lines = File.ReadAllLines(log);
+            Assert.Equal(2, lines.Length);
+            Assert.Single(lines, l => l.EndsWith("https://claude.ai/upgrade"));
+            Assert.Single(lines, l => l.EndsWith("https://claude.ai/download"));
         }
 
         [Fact]
