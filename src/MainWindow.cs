@@ -20,6 +20,7 @@ namespace Ortak
         private OrtakConfig _cfg;
         private UpdateInfo _pendingUpdate;
         private Timer _pollTimer;
+        private readonly object _pollLock = new object();
 
         private TextBlock _tbVersion, _tbBrain, _tbStatus, _tbScopeNow, _tbScopeExplain, _tbSaved,
                           _tbLearnState, _tbLearnWarn, _tbAppVer, _tbPackVer, _tbPackNotes,
@@ -277,14 +278,16 @@ namespace Ortak
             // leave two timers running.
             StopPolling();
             int ticks = 0;
+            Timer self = null;
             // The callback runs on a thread-pool thread. The Check call stays off the UI thread,
-            // and only ShowBrain is marshalled through the dispatcher.
-            _pollTimer = new Timer(_ =>
+            // and only ShowBrain is marshalled through the dispatcher. It stops only its own
+            // timer, so a late callback of an earlier timer never stops a newer one.
+            _pollTimer = self = new Timer(_ =>
             {
                 ticks++;
                 // The first tick comes after 5 s and then every 5 s, so 120 ticks × 5 s = 600 s,
                 // about 10 minutes, before polling gives up by itself.
-                if (ticks > 120) { StopPolling(); return; } // ~10 min
+                if (ticks > 120) { StopPolling(self); return; } // ~10 min
                 var st = ClaudeSetup.Check(_cfg.ClaudeCmd);
                 try
                 {
@@ -293,16 +296,17 @@ namespace Ortak
                         ShowBrain(st);
                         // Polling stops as soon as login is detected. Being installed alone is not
                         // enough, because login is the last step.
-                        if (st.LoggedIn) StopPolling();
+                        if (st.LoggedIn) StopPolling(self);
                     });
                 }
-                catch { StopPolling(); }
+                catch { StopPolling(self); }
             }, null, 5000, 5000);
         }
 
-        private void StopPolling()
+        private void StopPolling(Timer only = null)
         {
-            if (_pollTimer != null) { _pollTimer.Dispose(); _pollTimer = null; }
+            lock (_pollLock)
+                if (_pollTimer != null && (only == null || only == _pollTimer)) { _pollTimer.Dispose(); _pollTimer = null; }
         }
 
         private void FinishOnboarding()

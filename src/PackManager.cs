@@ -186,8 +186,9 @@ namespace Ortak
 
                 // Overlay u pack/, ali NIKAD ne pregazi memorija/ (to je znanje firme,
                 // ne sadržaj novog packa - sprečava da update izbriše lokalno znanje korisnika).
+                // Only the first install, with no pack/memorija yet, brings the pack's template.
                 Directory.CreateDirectory(PackRoot);
-                CopyOver(tmpDir, PackRoot, "memorija");
+                CopyOver(tmpDir, PackRoot, Directory.Exists(Path.Combine(PackRoot, "memorija")) ? "memorija" : null);
 
                 // The version is saved only after the overlay succeeds. If a copy fails, the old
                 // version stays recorded and the update is offered again.

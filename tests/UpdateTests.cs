@@ -69,6 +69,12 @@ namespace Ortak.Tests
             Assert.Equal("1.0.0", saved.PackVersion);
             Assert.Equal("", saved.SkipVersion);
             Assert.Contains("praznine.jsonl", File.ReadAllText(Path.Combine(WorkDir, "CLAUDE.md")));
+
+            // The first install brings the pack's memorija template, and the work folder is seeded from it.
+            Directory.Delete(Path.GetDirectoryName(memory), true);
+            Directory.Delete(Path.Combine(WorkDir, "memorija"), true);
+            Assert.Equal("", PackManager.DownloadAndInstall(info, cfg));
+            Assert.StartsWith("# Firma", File.ReadAllText(Path.Combine(WorkDir, "memorija", "firma.md")));
         }
 
         [Fact]
