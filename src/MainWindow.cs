@@ -561,10 +561,10 @@ namespace Ortak
         /// Parses a "#RRGGBB" string into a new brush on every call. An invalid string throws from
         /// ConvertFromString.
         /// </summary>
-        private static System.Windows.Media.SolidColorBrush Brush(string hex)
+        private static SolidColorBrush Brush(string hex)
         {
-            return new System.Windows.Media.SolidColorBrush(
-                (System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString(hex));
+            return new SolidColorBrush(
+                (Color)ColorConverter.ConvertFromString(hex));
         }
 
         // ------------------------------------------------------------ UI
