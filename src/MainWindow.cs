@@ -202,7 +202,7 @@ namespace Ortak
             if (_ckAutoUpdate != null) _ckAutoUpdate.IsChecked = _cfg.AutoCheckUpdates;
             // The indexes 0 = off, 1 = anon and 2 = full must match both the ComboBoxItem order in
             // the Xaml and LearningFromIndex. An unknown value selects 0.
-            if (_cbLearning != null) _cbLearning.SelectedIndex = _cfg.Learning == "full" ? 2 : _cfg.Learning == "anon" ? 1 : 0;
+            if (_cbLearning != null) _cbLearning.SelectedIndex = _cfg.Learning == LearningLoop.Full ? 2 : _cfg.Learning == LearningLoop.Anon ? 1 : 0;
 
             ShowScopeText();
             // Runs explicitly because the SelectionChanged raised during loading may come before
@@ -394,9 +394,9 @@ namespace Ortak
             // mapping in LoadIntoUi.
             switch (i)
             {
-                case 1: return "anon";
-                case 2: return "full";
-                default: return "off";
+                case 1: return LearningLoop.Anon;
+                case 2: return LearningLoop.Full;
+                default: return LearningLoop.Off;
             }
         }
 
@@ -434,7 +434,7 @@ namespace Ortak
         {
             // Checks the saved setting, not the combo box, so a selection that has not been saved
             // yet does not enable sending.
-            if (_cfg.Learning == "off")
+            if (_cfg.Learning == LearningLoop.Off)
             {
                 Status("Petlja učenja je isključena — prvo izaberite šta se šalje, pa Sačuvaj.");
                 return;
