@@ -64,7 +64,7 @@ namespace Ortak
             // Disposes the poll timer so its callback stops calling into a closed window.
             Win.Closed += (s, e) => StopPolling();
             // SourceInitialized is the first point at which the window has a native handle, which
-            // the chrome fix presumably needs because the window uses WindowStyle None.
+            // the chrome fix needs.
             Win.SourceInitialized += (s, e) => WindowChromeFix.Apply(Win);
         }
 
